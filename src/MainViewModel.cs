@@ -10,7 +10,6 @@ namespace VocabularyApp
 {
     public partial class MainViewModel
     {
-        private MyDataContext _DB;
         /// <summary>
         /// While true, SelectData() reloads AllWordItems from the database. It is cleared after the
         /// first load, so later calls reuse the in-memory list.
