@@ -23,9 +23,9 @@ namespace System.Windows
         public event EventHandler<ApplicationUnhandledExceptionEventArgs> UnhandledException;
 
         // Raises UnhandledException; true when a handler handled it
-        internal bool Handle(Exception exception)
+        internal bool Handle()
         {
-            var args = new ApplicationUnhandledExceptionEventArgs { ExceptionObject = exception };
+            var args = new ApplicationUnhandledExceptionEventArgs();
             UnhandledException?.Invoke(this, args);
             return args.Handled;
         }
@@ -62,7 +62,6 @@ namespace System.Windows
 
     public class ApplicationUnhandledExceptionEventArgs : EventArgs
     {
-        public Exception ExceptionObject { get; internal set; }
         public bool Handled { get; set; }
     }
 
@@ -108,7 +107,6 @@ namespace System.Windows
         internal readonly Dictionary<string, object> Names = new Dictionary<string, object>();
         internal ContextMenu ContextMenu;
 
-        public string Name { get; set; }
         public object Tag { get; set; }
         public double Width { get; set; }
         public double Height { get; set; }

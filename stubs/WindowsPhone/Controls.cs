@@ -52,7 +52,7 @@ namespace System.Windows.Controls
         public Orientation Orientation { get; set; }
     }
 
-    public enum Orientation { Vertical, Horizontal }
+    public enum Orientation { Horizontal }
 
     public class ContentControl : FrameworkElement
     {

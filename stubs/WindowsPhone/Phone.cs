@@ -38,14 +38,14 @@ namespace Microsoft.Phone.Controls
         }
 
         // "/Page.xaml?key=value&..." makes the class that Page.xaml names and fills its QueryString
-        public bool Navigate(Uri source)
+        public void Navigate(Uri source)
         {
             string[] parts = source.OriginalString.Split('?');
             StreamResourceInfo xaml = Application.GetResourceStream(new Uri(parts[0], UriKind.Relative));
             if (xaml == null)
             {
                 NavigationFailed?.Invoke(this, new NavigationFailedEventArgs());
-                return false;
+                return;
             }
             string name = XDocument.Load(xaml.Stream).Root.Attributes().First(a => a.Name.LocalName == "Class").Value;
             var page = (PhoneApplicationPage)Activator.CreateInstance(Application.Current.GetType().Assembly.GetType(name));
@@ -58,7 +58,6 @@ namespace Microsoft.Phone.Controls
             _Pages.Push(page);
             Open(page);
             Navigated?.Invoke(this, new NavigationEventArgs());
-            return true;
         }
 
         public void GoBack()
@@ -112,11 +111,6 @@ namespace Microsoft.Phone.Controls
 
     public static class ContextMenuService
     {
-        public static ContextMenu GetContextMenu(FrameworkElement element)
-        {
-            return element.ContextMenu;
-        }
-
         public static void SetContextMenu(FrameworkElement element, ContextMenu value)
         {
             element.ContextMenu = value;
@@ -161,9 +155,9 @@ namespace System.Windows.Navigation
             _Frame = frame;
         }
 
-        public bool Navigate(Uri source)
+        public void Navigate(Uri source)
         {
-            return _Frame.Navigate(source);
+            _Frame.Navigate(source);
         }
     }
 
@@ -205,7 +199,7 @@ namespace Microsoft.Phone.Shell
         }
     }
 
-    public enum IdleDetectionMode { Enabled, Disabled }
+    public enum IdleDetectionMode { Disabled }
 
     public class LaunchingEventArgs : EventArgs { }
 
@@ -264,7 +258,6 @@ namespace Microsoft.Phone
 
         public static void Start(PhoneApplicationFrame frame)
         {
-            IsClosed = false;
             Step(() =>
             {
                 PhoneApplicationService.Current.Launch();
@@ -353,7 +346,7 @@ namespace Microsoft.Phone
             {
                 action();
             }
-            catch (Exception exception) when (Application.Current.Handle(exception))
+            catch (Exception) when (Application.Current.Handle())
             {
             }
         }

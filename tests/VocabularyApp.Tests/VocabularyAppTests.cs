@@ -21,7 +21,7 @@ namespace VocabularyApp.Tests
             Phone.Start(new App().RootFrame);
             foreach (string text in taps)
             {
-                Assert.True(Phone.Tap(text), "nothing shown as " + text);
+                Do(Phone.Tap, text);
             }
             return Phone.Screen().Split('\n');
         }
