@@ -28,9 +28,9 @@ namespace VocabularyApp
             {
                 if (_wordId != value)
                 {                   
-                    NotifyPropertyChanging("WordId");
+                    NotifyPropertyChanging("WordID");
                     _wordId = value;
-                    NotifyPropertyChanged("WordId");
+                    NotifyPropertyChanged("WordID");
                 }
             }
         }
